@@ -30,6 +30,7 @@ using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Windows.Markup;
 using Microsoft.VisualBasic.Devices;
+using Newtonsoft.Json;
 
 namespace Reg_Tuner
 {
@@ -67,6 +68,11 @@ namespace Reg_Tuner
         /// worker thread and read in the completion handler.
         /// </summary>
         int getupdateinfo = 0;
+        /// <summary>
+        /// The server's JSON with the support phone number and e-mail, or null when it could not be
+        /// reached.
+        /// </summary>
+        string tollFreeEmail = null;
         /// <summary>
         /// Root of the system folder's drive, for example "C:\".
         /// </summary>
@@ -248,6 +254,12 @@ namespace Reg_Tuner
                 // no more checks run in this session.
                 if (getupdateinfo == 0)
                     startTime(30, 0);
+                if (tollFreeEmail != null)
+                {
+                    Dictionary<string, string> values = JsonConvert.DeserializeObject<Dictionary<string, string>>(tollFreeEmail);
+                    ucSupport.txtbCall.Text = values["tollfree"];
+                    ucSupport.txtbEmail.Text = values["email"];
+                }
 
             }
             catch (Exception ex)
@@ -264,6 +276,7 @@ namespace Reg_Tuner
                 // This is the same version number as the label. If the call throws, getupdateinfo
                 // keeps its previous value.
                 getupdateinfo = myRegistration.getNewUpdates(2.5, macId, 2);
+                tollFreeEmail = myRegistration.getTollFreeNumberEmail();
             }
             catch (Exception ex)
             {

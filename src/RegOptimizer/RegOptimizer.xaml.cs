@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Reg_Tuner.RegistryFunctions;
-using Reg_Tuner.RegScannerCleaner.UIControls;
 
 namespace Reg_Tuner.RegOptimizer
 {

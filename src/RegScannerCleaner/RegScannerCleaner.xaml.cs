@@ -676,6 +676,7 @@ namespace Reg_Tuner.RegScannerCleaner
                 // Rows are matched on all four text fields. Removing the matches and adding one
                 // copy with check set merges any duplicates with identical fields into a single
                 // entry.
+                scannedResult old = ro.listScannedResult.Find(x => x.MainCategory == tt.MainCategory && x.issueCategory == tt.issueCategory && x.issueData == tt.issueData && x.issueRegistryKey == tt.issueRegistryKey);
                 ro.listScannedResult.RemoveAll(delegate (scannedResult ScannedFiles)
                 {
                     return ScannedFiles.MainCategory.Equals(tt.MainCategory) && ScannedFiles.issueCategory.Equals(tt.issueCategory)
@@ -688,6 +689,7 @@ namespace Reg_Tuner.RegScannerCleaner
                     issueCategory = tt.issueCategory,
                     issueData = tt.issueData,
                     issueRegistryKey = tt.issueRegistryKey,
+                    validPath = old.validPath, name = old.name, valueType = old.valueType, machineType = old.machineType,
                     check = true
                 });
             }
@@ -700,6 +702,7 @@ namespace Reg_Tuner.RegScannerCleaner
             scannedResult tt = (scannedResult)dataGridSub.SelectedItem;
             if (tt != null)
             {
+                scannedResult old = ro.listScannedResult.Find(x => x.MainCategory == tt.MainCategory && x.issueCategory == tt.issueCategory && x.issueData == tt.issueData && x.issueRegistryKey == tt.issueRegistryKey);
                 ro.listScannedResult.RemoveAll(delegate (scannedResult ScannedFiles)
                 {
                     return ScannedFiles.MainCategory.Equals(tt.MainCategory) && ScannedFiles.issueCategory.Equals(tt.issueCategory)
@@ -712,6 +715,7 @@ namespace Reg_Tuner.RegScannerCleaner
                     issueCategory = tt.issueCategory,
                     issueData = tt.issueData,
                     issueRegistryKey = tt.issueRegistryKey,
+                    validPath = old.validPath, name = old.name, valueType = old.valueType, machineType = old.machineType,
                     check = false
                 });
             }

@@ -1,5 +1,4 @@
 using Reg_Tuner.RegistryFunctions;
-using Reg_Tuner.Helper;
 using System;
 using System.ComponentModel;
 using System.Net;

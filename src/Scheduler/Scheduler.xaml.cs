@@ -26,7 +26,7 @@ namespace Reg_Tuner.Scheduler
 
         bool speciT = false, fromT = false, dailyT = false;
 
-        private ShutdownScheduler.Classes.scheduler shs = new ShutdownScheduler.Classes.scheduler();
+        private Classes.scheduler shs = new Classes.scheduler();
         private RegistryFunctions.RegistryFunctions rg = new RegistryFunctions.RegistryFunctions();
 
         /// <summary>

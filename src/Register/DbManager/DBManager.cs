@@ -50,7 +50,7 @@ namespace Reg_Tuner.Register.DbManager
             {
                 if (checkForInternetConnectivity())
                 {
-                    MyWebRequest myReq = new MyWebRequest("http://www.galbedex.example/process/process.php", "POST", "u=API_USER_PLACEHOLDER&p=API_PASSWORD_PLACEHOLDER" + "&type=activateTrial" + "&softId=" + 2 + "&name=" + name + "&email=" + email + "&co=" + co + "&mac=" + mac + "&ip=" + ip + "&os=" + os + "&rm=" + rm);
+                    MyWebRequest myReq = new MyWebRequest(Properties.Settings.Default.ServerAddress + "process.php", "POST", "u=API_USER_PLACEHOLDER&p=API_PASSWORD_PLACEHOLDER" + "&type=activateTrial" + "&softId=" + 2 + "&name=" + name + "&email=" + email + "&co=" + co + "&mac=" + mac + "&ip=" + ip + "&os=" + os + "&rm=" + rm);
                     var values = JsonConvert.DeserializeObject<Dictionary<string, string>>(myReq.GetResponse().ToString());
                     if (values.ContainsKey("addOn"))
                         addOn = Convert.ToDateTime(values["addOn"]);
@@ -77,7 +77,7 @@ namespace Reg_Tuner.Register.DbManager
             {
                 if (checkForInternetConnectivity())
                 {
-                    MyWebRequest myReq = new MyWebRequest("http://www.galbedex.example/process/process.php", "POST", "u=API_USER_PLACEHOLDER&p=API_PASSWORD_PLACEHOLDER" + "&type=validateKey" + "&softId=" + 2 + "&mac=" + mac + "&key=" + key+ "&ip=" + ip);
+                    MyWebRequest myReq = new MyWebRequest(Properties.Settings.Default.ServerAddress + "process.php", "POST", "u=API_USER_PLACEHOLDER&p=API_PASSWORD_PLACEHOLDER" + "&type=validateKey" + "&softId=" + 2 + "&mac=" + mac + "&key=" + key+ "&ip=" + ip);
                     var values = JsonConvert.DeserializeObject<Dictionary<string, string>>(myReq.GetResponse().ToString());
                     if (values.ContainsKey("keyAcivationDate"))
                         keyAcivationDate = Convert.ToDateTime(values["keyAcivationDate"]);
@@ -106,7 +106,7 @@ namespace Reg_Tuner.Register.DbManager
             {
                 if (checkForInternetConnectivity())
                 {
-                    MyWebRequest myReq = new MyWebRequest("http://www.galbedex.example/process/process.php", "POST", "u=API_USER_PLACEHOLDER&p=API_PASSWORD_PLACEHOLDER" + "&type=tollfree" + "&softId=" + 2);
+                    MyWebRequest myReq = new MyWebRequest(Properties.Settings.Default.ServerAddress + "process.php", "POST", "u=API_USER_PLACEHOLDER&p=API_PASSWORD_PLACEHOLDER" + "&type=tollfree" + "&softId=" + 2);
                     return myReq.GetResponse().ToString();
                 }
                 else
@@ -125,7 +125,7 @@ namespace Reg_Tuner.Register.DbManager
             {
                 if (checkForInternetConnectivity())
                 {
-                    MyWebRequest myReq = new MyWebRequest("http://www.galbedex.example/process/process.php", "POST", "u=API_USER_PLACEHOLDER&p=API_PASSWORD_PLACEHOLDER" + "&type=getUpdate" + "&softId=" + 2 + "&mac=" + mac + "&version=" + version);
+                    MyWebRequest myReq = new MyWebRequest(Properties.Settings.Default.ServerAddress + "process.php", "POST", "u=API_USER_PLACEHOLDER&p=API_PASSWORD_PLACEHOLDER" + "&type=getUpdate" + "&softId=" + 2 + "&mac=" + mac + "&version=" + version);
                     return Convert.ToInt32(myReq.GetResponse());
                 }
                 else
@@ -144,7 +144,7 @@ namespace Reg_Tuner.Register.DbManager
             {
                 if (checkForInternetConnectivity())
                 {
-                    MyWebRequest myReq = new MyWebRequest("http://www.galbedex.example/process/process.php", "POST", "u=API_USER_PLACEHOLDER&p=API_PASSWORD_PLACEHOLDER" + "&type=sendUpdateInfo" + "&softId=" + 2 + "&mac=" + mac + "&version=" + version);
+                    MyWebRequest myReq = new MyWebRequest(Properties.Settings.Default.ServerAddress + "process.php", "POST", "u=API_USER_PLACEHOLDER&p=API_PASSWORD_PLACEHOLDER" + "&type=sendUpdateInfo" + "&softId=" + 2 + "&mac=" + mac + "&version=" + version);
                     int result = Convert.ToInt32(myReq.GetResponse());
                     
                 }

@@ -21,7 +21,7 @@ namespace Reg_Tuner.ShutdownScheduler.Classes
             TaskService taskservice = new TaskService();
             TaskFolder folder = taskservice.GetFolder("\\");
             // Deletes any task with the same name first, so each action has at most one task.
-            foreach (Task var in taskservice.FindTaskBySddl(true))
+            foreach (Task var in taskservice.AllTasks)
             {
                 if (var.Name == argument)
                     folder.DeleteTask(argument);
@@ -48,7 +48,7 @@ namespace Reg_Tuner.ShutdownScheduler.Classes
             //Schedule Shutdown
             TaskService taskservice = new TaskService(); 
             TaskFolder folder = taskservice.GetFolder("\\");
-            foreach (Task var in taskservice.FindTaskBySddl(true))
+            foreach (Task var in taskservice.AllTasks)
             {
                 if (var.Name == argument)
                     folder.DeleteTask(argument);
@@ -70,7 +70,7 @@ namespace Reg_Tuner.ShutdownScheduler.Classes
         {
             TaskService ts = new TaskService();
             TaskFolder folder = ts.GetFolder("\\");
-            foreach (Task var in ts.FindTaskBySddl(true))
+            foreach (Task var in ts.AllTasks)
             {
                 if (var.Name == argument.ToString())
                     folder.DeleteTask(argument.ToString());
@@ -93,7 +93,7 @@ namespace Reg_Tuner.ShutdownScheduler.Classes
         {
             TaskService ts = new TaskService();
             TaskFolder folder = ts.GetFolder("\\");
-            foreach (Task var in ts.FindTaskBySddl(true))
+            foreach (Task var in ts.AllTasks)
             {
                 if (var.Name == value)
                     folder.DeleteTask(value);

@@ -1,8 +1,7 @@
 using Microsoft.Win32.TaskScheduler;
 using System;
-using System.Windows;
 
-namespace Reg_Tuner.ShutdownScheduler.Classes
+namespace Reg_Tuner.Scheduler.Classes
 {
     class scheduler
     {

@@ -100,16 +100,15 @@ namespace Reg_Tuner.RegScannerCleaner.RegistryOperations
         {
             string location = @"SOFTWARE\Microsoft\Windows NT\CurrentVersion\Fonts";
             string fontsFolder = Environment.GetFolderPath(Environment.SpecialFolder.Fonts);
-            foreach (string name in valueNames(0, location))
+            foreach (KeyValuePair<string, string> font in values(0, location))
             {
                 if (!processRuning)
                     return;
-                string file = readValue(0, location, name);
-                if (file == "")
+                if (font.Value == "")
                     continue;
-                string path = inFolder(fontsFolder, Environment.ExpandEnvironmentVariables(file));
+                string path = inFolder(fontsFolder, Environment.ExpandEnvironmentVariables(font.Value));
                 if (isMissing(path))
-                    addIssue("Fonts", "Missing font file", path, 0, location, name, 0);
+                    addIssue("Fonts", "Missing font file", path, 0, location, font.Key, 0);
             }
         }
 
@@ -136,16 +135,16 @@ namespace Reg_Tuner.RegScannerCleaner.RegistryOperations
         {
             foreach (string location in new string[] { @"SOFTWARE\Microsoft\Windows\Help", @"SOFTWARE\Microsoft\Windows\HTML Help" })
             {
-                foreach (string name in valueNames(0, location))
+                foreach (KeyValuePair<string, string> help in values(0, location))
                 {
                     if (!processRuning)
                         return;
-                    string folder = Environment.ExpandEnvironmentVariables(readValue(0, location, name));
-                    if (name == "" || folder == "")
+                    string folder = Environment.ExpandEnvironmentVariables(help.Value);
+                    if (help.Key == "" || folder == "")
                         continue;
-                    string path = inFolder(folder, name);
+                    string path = inFolder(folder, help.Key);
                     if (isMissing(path))
-                        addIssue("Help Files", "Missing help file", path, 0, location, name, 0);
+                        addIssue("Help Files", "Missing help file", path, 0, location, help.Key, 0);
                 }
             }
         }
@@ -182,13 +181,13 @@ namespace Reg_Tuner.RegScannerCleaner.RegistryOperations
             {
                 foreach (string location in new string[] { @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", @"SOFTWARE\Microsoft\Windows\CurrentVersion\RunOnce" })
                 {
-                    foreach (string name in valueNames(machineType, location))
+                    foreach (KeyValuePair<string, string> program in values(machineType, location))
                     {
                         if (!processRuning)
                             return;
-                        string path = programPath(readValue(machineType, location, name));
+                        string path = programPath(program.Value);
                         if (isMissing(path))
-                            addIssue("Run At Startup", "Missing startup program", path, machineType, location, name, 0);
+                            addIssue("Run At Startup", "Missing startup program", path, machineType, location, program.Key, 0);
                     }
                 }
             }
@@ -263,7 +262,8 @@ namespace Reg_Tuner.RegScannerCleaner.RegistryOperations
                         path = path.Substring(0, dot);
                 }
                 path = Environment.ExpandEnvironmentVariables(path);
-                if (isMissing(path) && !(wow64 && !isMissing(path.ToLowerInvariant().Replace(Environment.SystemDirectory.ToLowerInvariant(), Environment.GetFolderPath(Environment.SpecialFolder.SystemX86)))))
+                string wow64Path = wow64 ? path.ToLowerInvariant().Replace(Environment.SystemDirectory.ToLowerInvariant(), Environment.GetFolderPath(Environment.SpecialFolder.SystemX86)) : path;
+                if (isMissing(path) && isMissing(wow64Path))
                     addIssue(mainCategory, issueCategory, path, machineType, location, name, 0);
             }
         }
@@ -398,15 +398,31 @@ namespace Reg_Tuner.RegScannerCleaner.RegistryOperations
         }
 
         /// <summary>
+        /// Every value of a key, read with one opening: its data as text, without expanding it, or
+        /// "" when it is no text.
+        /// </summary>
+        private Dictionary<string, string> values(int machineType, string location)
+        {
+            Dictionary<string, string> data = new Dictionary<string, string>();
+            using (RegistryKey key = openKey(machineType, location))
+                if (key != null)
+                    foreach (string name in key.GetValueNames())
+                        data[name] = textOf(key, name);
+            return data;
+        }
+
+        /// <summary>
         /// The value's data as text, without expanding it; "" when it is missing.
         /// </summary>
         private string readValue(int machineType, string location, string name)
         {
             using (RegistryKey key = openKey(machineType, location))
-            {
-                object value = key == null ? null : key.GetValue(name, null, RegistryValueOptions.DoNotExpandEnvironmentNames);
-                return value is string ? (string)value : "";
-            }
+                return key == null ? "" : textOf(key, name);
+        }
+
+        private static string textOf(RegistryKey key, string name)
+        {
+            return key.GetValue(name, null, RegistryValueOptions.DoNotExpandEnvironmentNames) as string ?? "";
         }
 
         private static RegistryKey rootKey(int machineType)

@@ -45,7 +45,7 @@ namespace Reg_Tuner
                     var exeName = Process.GetCurrentProcess().MainModule.FileName;
                     // The reduced task name is forwarded so the elevated copy takes the same
                     // startup branch.
-                    ProcessStartInfo startInfo = new ProcessStartInfo(exeName, taskNameStart);
+                    ProcessStartInfo startInfo = new ProcessStartInfo(exeName, "\"" + taskNameStart + "\"");
                     startInfo.Verb = "runas";
                     Process.Start(startInfo);
                     // This instance ends after starting the elevated copy; if the elevation prompt

@@ -81,11 +81,11 @@ namespace Reg_Tuner.Alert
                         arguments = "user32.dll,LockWorkStation";
                         break;
                     case "Sleep":
-                        file = "rundll32.exe";
-                        arguments = "powrprof.dll,SetSuspendState 0,1,0";
+                        System.Windows.Forms.Application.SetSuspendState(System.Windows.Forms.PowerState.Suspend, false, false);
                         break;
                 }
-                Process.Start(new ProcessStartInfo(file, arguments) { CreateNoWindow = true, UseShellExecute = false });
+                if (arguments != "")
+                    Process.Start(new ProcessStartInfo(file, arguments) { CreateNoWindow = true, UseShellExecute = false });
             }
             catch (Exception ex)
             {

@@ -378,8 +378,7 @@ namespace Reg_Tuner.Scheduler
                 if (v[0] != null && v[1] != null)
                 {
                     DateTime result;
-                    if ((DateTime.TryParseExact(v[1], "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out result) || DateTime.TryParseExact(v[1], "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out result))
-                        && Convert.ToDateTime(v[1]) < DateTime.Now && (v[0] == "1" || v[0] == "2"))
+                    if (DateTime.TryParse(v[1], out result) && result < DateTime.Now && (v[0] == "1" || v[0] == "2"))
                     {
                         shs.removeTask(item);
                         rg.deleteFromCurrentUserValue(item);

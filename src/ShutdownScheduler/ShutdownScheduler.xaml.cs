@@ -38,16 +38,15 @@ namespace Reg_Tuner.ShutdownScheduler
         String mycalanedertime = "";
         String taskName = "";
         String arg = null;
-        scheduler shs = new scheduler();
+        Reg_Tuner.Scheduler.Classes.scheduler shs = new Reg_Tuner.Scheduler.Classes.scheduler();
         Boolean speciT = false;
         Boolean fromT = false;
         Boolean dailyT = false;
         Boolean onideT = false;
         RegistryFunctions.RegistryFunctions rg = new RegistryFunctions.RegistryFunctions();
         /// <summary>
-        /// Each name is used as the scheduled task name, the settings value name and the dashboard
-        /// switch label, so the spelling must match all three; "Logg Off" is rewritten to "LogOff"
-        /// only when building the shutdown.exe switch.
+        /// Each name is used in the scheduled task name, the argument the task starts Reg-Tuner.exe
+        /// with, the settings value name and the dashboard switch label, so the spelling must match.
         /// </summary>
         string[] argumentss = { "Shutdown", "Restart", "Logg Off", "Hibernate", "Lock", "Sleep" };
         String[] radiosButtons = { "radioST", "radioFN", "radioDY", "radioOI" };
@@ -334,8 +333,6 @@ namespace Reg_Tuner.ShutdownScheduler
                 if (split[0] != "00")
                     spl = spl + (60 * Convert.ToDouble(split[0]));
                 shs.scheduleOnIdeal(spl, arg);
-                // The settings value is kept under the action name, but scheduleOnIdeal names its
-                // task after the minute count.
                 rg.setValueInCurrentUser(arg, "4+" + onidealtime);
             }
         }
@@ -418,16 +415,9 @@ namespace Reg_Tuner.ShutdownScheduler
                             // never expire here.
                             case "Shutdown":
                                 DateTime tryDate;
-                                // Either separator is accepted because the stored date text
-                                // follows the current culture's date format.
-                                if (((DateTime.TryParseExact(splitvalue[1],
-                                    "yyyy/MM/dd HH:mm:ss",
-                                    System.Globalization.CultureInfo.InvariantCulture,
-                                    System.Globalization.DateTimeStyles.None, out tryDate) ||
-                                    DateTime.TryParseExact(splitvalue[1],
-                                    "yyyy-MM-dd HH:mm:ss",
-                                    System.Globalization.CultureInfo.InvariantCulture,
-                                    System.Globalization.DateTimeStyles.None, out tryDate)) && (Convert.ToDateTime(splitvalue[1]) < DateTime.Now)) && (splitvalue[0] == "1" || splitvalue[0] == "2"))
+                                // Reads both stored forms: "yyyy-MM-dd HH:mm" and the
+                                // current culture's full date and time.
+                                if (DateTime.TryParse(splitvalue[1], out tryDate) && tryDate < DateTime.Now && (splitvalue[0] == "1" || splitvalue[0] == "2"))
                                 {
                                     shs.removeTask(item);
                                     rg.deleteFromCurrentUserValue(item);
@@ -459,14 +449,7 @@ namespace Reg_Tuner.ShutdownScheduler
                                 break;
                             case "Restart":
                                 DateTime tryDaterestart;
-                                if (((DateTime.TryParseExact(splitvalue[1],
-                                    "yyyy/MM/dd HH:mm:ss",
-                                    System.Globalization.CultureInfo.InvariantCulture,
-                                    System.Globalization.DateTimeStyles.None, out tryDaterestart) ||
-                                    DateTime.TryParseExact(splitvalue[1],
-                                    "yyyy-MM-dd HH:mm:ss",
-                                    System.Globalization.CultureInfo.InvariantCulture,
-                                    System.Globalization.DateTimeStyles.None, out tryDaterestart)) && (Convert.ToDateTime(splitvalue[1]) < DateTime.Now)) && (splitvalue[0] == "1" || splitvalue[0] == "2"))
+                                if (DateTime.TryParse(splitvalue[1], out tryDaterestart) && tryDaterestart < DateTime.Now && (splitvalue[0] == "1" || splitvalue[0] == "2"))
                                 {
                                     shs.removeTask(item);
                                     rg.deleteFromCurrentUserValue(item);
@@ -494,14 +477,7 @@ namespace Reg_Tuner.ShutdownScheduler
                                 break;
                             case "Logg Off":
                                 DateTime tryDatelogoff;
-                                if (((DateTime.TryParseExact(splitvalue[1],
-                                    "yyyy/MM/dd HH:mm:ss",
-                                    System.Globalization.CultureInfo.InvariantCulture,
-                                    System.Globalization.DateTimeStyles.None, out tryDatelogoff) ||
-                                    DateTime.TryParseExact(splitvalue[1],
-                                    "yyyy-MM-dd HH:mm:ss",
-                                    System.Globalization.CultureInfo.InvariantCulture,
-                                    System.Globalization.DateTimeStyles.None, out tryDatelogoff)) && (Convert.ToDateTime(splitvalue[1]) < DateTime.Now)) && (splitvalue[0] == "1" || splitvalue[0] == "2"))
+                                if (DateTime.TryParse(splitvalue[1], out tryDatelogoff) && tryDatelogoff < DateTime.Now && (splitvalue[0] == "1" || splitvalue[0] == "2"))
                                 {
                                     shs.removeTask(item);
                                     rg.deleteFromCurrentUserValue(item);
@@ -529,14 +505,7 @@ namespace Reg_Tuner.ShutdownScheduler
                                 break;
                             case "Hibernate":
                                 DateTime tryDatehibernate;
-                                if (((DateTime.TryParseExact(splitvalue[1],
-                                    "yyyy/MM/dd HH:mm:ss",
-                                    System.Globalization.CultureInfo.InvariantCulture,
-                                    System.Globalization.DateTimeStyles.None, out tryDatehibernate) ||
-                                    DateTime.TryParseExact(splitvalue[1],
-                                    "yyyy-MM-dd HH:mm:ss",
-                                    System.Globalization.CultureInfo.InvariantCulture,
-                                    System.Globalization.DateTimeStyles.None, out tryDatehibernate)) && (Convert.ToDateTime(splitvalue[1]) < DateTime.Now)) && (splitvalue[0] == "1" || splitvalue[0] == "2"))
+                                if (DateTime.TryParse(splitvalue[1], out tryDatehibernate) && tryDatehibernate < DateTime.Now && (splitvalue[0] == "1" || splitvalue[0] == "2"))
                                 {
                                     shs.removeTask(item);
                                     rg.deleteFromCurrentUserValue(item);
@@ -564,14 +533,7 @@ namespace Reg_Tuner.ShutdownScheduler
                                 break;
                             case "Lock":
                                 DateTime tryDatelock;
-                                if (((DateTime.TryParseExact(splitvalue[1],
-                                    "yyyy/MM/dd HH:mm:ss",
-                                    System.Globalization.CultureInfo.InvariantCulture,
-                                    System.Globalization.DateTimeStyles.None, out tryDatelock) ||
-                                    DateTime.TryParseExact(splitvalue[1],
-                                    "yyyy-MM-dd HH:mm:ss",
-                                    System.Globalization.CultureInfo.InvariantCulture,
-                                    System.Globalization.DateTimeStyles.None, out tryDatelock)) && (Convert.ToDateTime(splitvalue[1]) < DateTime.Now)) && (splitvalue[0] == "1" || splitvalue[0] == "2"))
+                                if (DateTime.TryParse(splitvalue[1], out tryDatelock) && tryDatelock < DateTime.Now && (splitvalue[0] == "1" || splitvalue[0] == "2"))
                                 {
                                     shs.removeTask(item);
                                     rg.deleteFromCurrentUserValue(item);
@@ -599,14 +561,7 @@ namespace Reg_Tuner.ShutdownScheduler
                                 break;
                             case "Sleep":
                                 DateTime tryDatesleep;
-                                if (((DateTime.TryParseExact(splitvalue[1],
-                                    "yyyy/MM/dd HH:mm:ss",
-                                    System.Globalization.CultureInfo.InvariantCulture,
-                                    System.Globalization.DateTimeStyles.None, out tryDatesleep) ||
-                                    DateTime.TryParseExact(splitvalue[1],
-                                    "yyyy-MM-dd HH:mm:ss",
-                                    System.Globalization.CultureInfo.InvariantCulture,
-                                    System.Globalization.DateTimeStyles.None, out tryDatesleep)) && (Convert.ToDateTime(splitvalue[1]) < DateTime.Now)) && (splitvalue[0] == "1" || splitvalue[0] == "2"))
+                                if (DateTime.TryParse(splitvalue[1], out tryDatesleep) && tryDatesleep < DateTime.Now && (splitvalue[0] == "1" || splitvalue[0] == "2"))
                                 {
                                     shs.removeTask(item);
                                     rg.deleteFromCurrentUserValue(item);
@@ -665,14 +620,7 @@ namespace Reg_Tuner.ShutdownScheduler
                     DateTime tryDate;
                     // Same expiry rule as the dashboard: only kinds 1 and 2 with a parsable past
                     // time are removed.
-                    if (((DateTime.TryParseExact(splitvalue[1],
-                        "yyyy/MM/dd HH:mm:ss",
-                        System.Globalization.CultureInfo.InvariantCulture,
-                        System.Globalization.DateTimeStyles.None, out tryDate) ||
-                        DateTime.TryParseExact(splitvalue[1],
-                        "yyyy-MM-dd HH:mm:ss",
-                        System.Globalization.CultureInfo.InvariantCulture,
-                        System.Globalization.DateTimeStyles.None, out tryDate)) && (Convert.ToDateTime(splitvalue[1]) < DateTime.Now)) && (splitvalue[0] == "1" || splitvalue[0] == "2"))
+                    if (DateTime.TryParse(splitvalue[1], out tryDate) && tryDate < DateTime.Now && (splitvalue[0] == "1" || splitvalue[0] == "2"))
                     {
                         shs.removeTask(item);
                         rg.deleteFromCurrentUserValue(item);

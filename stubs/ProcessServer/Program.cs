@@ -32,8 +32,7 @@ while (true)
         byte[] body = null;
         if (page == "process.php")
         {
-            string text = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
-            Dictionary<string, string> form = Parse(context.Request.HttpMethod == "POST" ? text : context.Request.Url.Query.TrimStart('?'));
+            Dictionary<string, string> form = Parse(new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd());
             form.TryGetValue("type", out string type);
             string answer = type switch
             {

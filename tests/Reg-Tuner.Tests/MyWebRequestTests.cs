@@ -15,7 +15,7 @@ namespace Reg_Tuner.Tests
     /// </summary>
     public class MyWebRequestTests
     {
-        string method, contentType, body, query;
+        string method, contentType, body;
 
         private string serve(int status, string answer, Func<string, MyWebRequest> request)
         {
@@ -32,7 +32,6 @@ namespace Reg_Tuner.Tests
                     HttpListenerContext context = listener.GetContext();
                     method = context.Request.HttpMethod;
                     contentType = context.Request.ContentType;
-                    query = context.Request.Url.Query;
                     body = new StreamReader(context.Request.InputStream).ReadToEnd();
                     byte[] bytes = Encoding.UTF8.GetBytes(answer);
                     context.Response.StatusCode = status;
@@ -60,16 +59,6 @@ namespace Reg_Tuner.Tests
             Assert.Equal("application/x-www-form-urlencoded", contentType);
             Assert.Equal("u=user&p=pass&type=tollfree&softId=2", body);
             Assert.Equal("{\"tollfree\":\"1-800\",\"email\":\"help@example.org\"}", response);
-        }
-
-        [Fact]
-        public void GetSendsTheFormDataInTheAddress()
-        {
-            string response = serve(200, "2", url => new MyWebRequest(url, "GET", "type=getUpdate&version=2.5"));
-
-            Assert.Equal("GET", method);
-            Assert.Equal("?type=getUpdate&version=2.5", query);
-            Assert.Equal("2", response);
         }
 
         [Fact]

@@ -5,8 +5,8 @@ using System.Text;
 namespace Reg_Tuner.Register.DbManager
 {
     /// <summary>
-    /// One request to the server: the form data goes as a form-encoded POST body, or after the
-    /// address for a GET. Errors are thrown to DBManager, whose catch blocks handle them.
+    /// One request to the server: the form data goes as a form-encoded POST body. Errors are
+    /// thrown to DBManager, whose catch blocks handle them.
     /// </summary>
     class MyWebRequest
     {
@@ -15,7 +15,7 @@ namespace Reg_Tuner.Register.DbManager
 
         public MyWebRequest(string url, string method, string data)
         {
-            request = WebRequest.Create(method == "GET" ? url + "?" + data : url);
+            request = WebRequest.Create(url);
             request.Method = method;
             this.data = data;
         }
@@ -25,14 +25,11 @@ namespace Reg_Tuner.Register.DbManager
         /// </summary>
         public string GetResponse()
         {
-            if (request.Method == "POST")
-            {
-                byte[] body = Encoding.UTF8.GetBytes(data);
-                request.ContentType = "application/x-www-form-urlencoded";
-                request.ContentLength = body.Length;
-                using (Stream stream = request.GetRequestStream())
-                    stream.Write(body, 0, body.Length);
-            }
+            byte[] body = Encoding.UTF8.GetBytes(data);
+            request.ContentType = "application/x-www-form-urlencoded";
+            request.ContentLength = body.Length;
+            using (Stream stream = request.GetRequestStream())
+                stream.Write(body, 0, body.Length);
             using (WebResponse response = request.GetResponse())
             using (StreamReader reader = new StreamReader(response.GetResponseStream()))
                 return reader.ReadToEnd();

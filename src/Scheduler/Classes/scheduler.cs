@@ -40,7 +40,7 @@ namespace Reg_Tuner.Scheduler.Classes
             trigs.Add(t);
 
             // Create an action that will launch the application whenever the trigger fires
-            td.Actions.Add(new ExecAction(localexepath, arg, null));
+            td.Actions.Add(new ExecAction(localexepath, "\"" + arg + "\"", null));
 
 
             // Register the task in the root folder
@@ -73,7 +73,7 @@ namespace Reg_Tuner.Scheduler.Classes
             trigs.Add(t);
 
             // Create an action that will launch the application whenever the trigger fires
-            td.Actions.Add(new ExecAction(localexepath, arg, null));
+            td.Actions.Add(new ExecAction(localexepath, "\"" + arg + "\"", null));
 
             // Register the task in the root folder
             ts.RootFolder.RegisterTaskDefinition("Reg-Tuner" + arg, td);
@@ -105,7 +105,7 @@ namespace Reg_Tuner.Scheduler.Classes
             trigs.Add(t);
 
             // Create an action that will launch the application whenever the trigger fires
-            td.Actions.Add(new ExecAction(localexepath, arg, null));
+            td.Actions.Add(new ExecAction(localexepath, "\"" + arg + "\"", null));
 
             // Register the task in the root folder
             ts.RootFolder.RegisterTaskDefinition("Reg-Tuner" + arg, td);
@@ -150,7 +150,7 @@ namespace Reg_Tuner.Scheduler.Classes
             trigs.Add(t);
 
             // Create an action that will launch the application whenever the trigger fires
-            td.Actions.Add(new ExecAction(localexepath, arg, null));
+            td.Actions.Add(new ExecAction(localexepath, "\"" + arg + "\"", null));
 
             // Register the task in the root folder
             ts.RootFolder.RegisterTaskDefinition("Reg-Tuner" + arg, td);

@@ -237,10 +237,11 @@ namespace Reg_Tuner
                 {
                     // The settings values are compared with the exact lowercase "true" that
                     // checkedfunction writes. Both flags give a hidden update; only the first
-                    // opens the updater.
-                    if (ro.getValueFormCurrentUser("chUpdateAutomatically").ToString() == "true" && ro.getValueFormCurrentUser("chUpdateAutomaticallyWithoutUI").ToString() == "true")
+                    // opens the updater. A value never stored counts as not "true", so the user
+                    // is asked.
+                    if (ro.getValueFormCurrentUser("chUpdateAutomatically")?.ToString() == "true" && ro.getValueFormCurrentUser("chUpdateAutomaticallyWithoutUI")?.ToString() == "true")
                         ucUpdater.startupdateprocess("hiddenupdate");
-                    else if (ro.getValueFormCurrentUser("chUpdateAutomatically").ToString() == "true")
+                    else if (ro.getValueFormCurrentUser("chUpdateAutomatically")?.ToString() == "true")
                         ucUpdater.startupdateprocess("openupdate");
                     else
                     {
@@ -662,9 +663,9 @@ namespace Reg_Tuner
                 // string below.
                 if (lastScan != null && noofscanfile != null && ((DateTime.TryParseExact(lastScan.ToString(), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out _) || DateTime.TryParseExact(lastScan.ToString(), "dd-MM-yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out _))))
                 {
-                    // In a custom format, "/" stands for the current culture's date separator. The
-                    // stored value only matches when it was written with that same separator.
-                    if (lastScan.ToString() == DateTime.Now.Date.ToString("dd/MM/yyyy"))
+                    // Both sides use the invariant culture, so "/" stays a slash whatever the
+                    // current culture's date separator is.
+                    if (lastScan.ToString() == DateTime.Now.Date.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture))
                     {
                         Style styleRed = this.FindResource("imgstylered") as Style;
                         Style styleGreen = this.FindResource("imgstylegreen") as Style;
@@ -676,9 +677,10 @@ namespace Reg_Tuner
                         // below.
                         if (Int32.TryParse(noofscanfile.ToString(), out _) && !(Convert.ToInt32(noofscanfile.ToString()) < 0))
                         {
-                            // If noofdeletedfile is not a number, the cleaned count is taken as 0.
+                            // If noofdeletedfile is missing or not a number, the cleaned count is
+                            // taken as 0.
                             int scf = Convert.ToInt32(noofscanfile.ToString()), cf = 0;
-                            if (Int32.TryParse(noofdeletedfile.ToString(), out _))
+                            if (noofdeletedfile != null && Int32.TryParse(noofdeletedfile.ToString(), out _))
                                 cf = Convert.ToInt32(noofdeletedfile.ToString());
                             // If every issue found was cleaned, the status is green. If some
                             // remain, for example 12 found and 5 cleaned, it is red with "Fix Now"
@@ -746,9 +748,9 @@ namespace Reg_Tuner
                 }
                 else
                 {
-                    // The default export folder is built on drive C under the current user's
-                    // profile and created if it is missing. It is shown but not stored.
-                    String defloc = "C:\\Users\\" + Environment.UserName + "\\Desktop\\Reg-Tuner";
+                    // The default export folder is Reg-Tuner on the current user's desktop,
+                    // created if it is missing. It is shown but not stored.
+                    String defloc = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory), "Reg-Tuner");
                     if (!Directory.Exists(defloc))
                     {
                         Directory.CreateDirectory(defloc);

@@ -436,9 +436,10 @@ namespace Reg_Tuner.RegScannerCleaner
                 }
             }
 
-            // The date is stored as dd/MM/yyyy. setdashboardstatus compares the stored string with
-            // today's date in this same format, so both places must use the same format.
-            rop.setValueInCurrentUser("lastScan", DateTime.Now.Date.ToString("dd/MM/yyyy"));
+            // The date is stored as dd/MM/yyyy in the invariant culture. setdashboardstatus
+            // compares the stored string with today's date in this same format, so both places
+            // must use the same format.
+            rop.setValueInCurrentUser("lastScan", DateTime.Now.Date.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture));
             rop.setValueInCurrentUser("noofscanfile", ro.listScannedResult.Count.ToString());
             // A new scan resets the deleted count to 0. With 0 deleted and any issues found, the
             // dashboard shows the red "Fix Now" state until a clean finishes.
@@ -465,8 +466,8 @@ namespace Reg_Tuner.RegScannerCleaner
 
             // Only startOneCategoryScananddeltele sets allowDirectCleaning. After such a scan,
             // cleaning starts without waiting for the Clean button, but only if something was
-            // found.
-            if (ro.listScannedResult.Count > 0 && allowDirectCleaning)
+            // found and the scan was not cancelled.
+            if (ro.listScannedResult.Count > 0 && allowDirectCleaning && ro.processRuning)
             {
                 regClean();
             }
@@ -668,9 +669,10 @@ namespace Reg_Tuner.RegScannerCleaner
 
         private void chkSelectAll_Checked_1(object sender, RoutedEventArgs e)
         {
-            // The row comes from the grid's SelectedItem, not from the checkbox that raised the
-            // event. Nothing changes if no row is selected.
-            scannedResult tt = (scannedResult)dataGridSub.SelectedItem;
+            // The row is the one whose checkbox raised the event. A checkbox that is not loaded
+            // yet is being bound to a new row, which is no user change, so nothing changes then.
+            CheckBox box = (CheckBox)sender;
+            scannedResult tt = box.IsLoaded ? (scannedResult)box.DataContext : null;
             if (tt != null)
             {
                 // Rows are matched on all four text fields. Removing the matches and adding one
@@ -699,7 +701,8 @@ namespace Reg_Tuner.RegScannerCleaner
         {
             // Same as the checked handler, but the entry is stored with check set to false, so the
             // clean skips it.
-            scannedResult tt = (scannedResult)dataGridSub.SelectedItem;
+            CheckBox box = (CheckBox)sender;
+            scannedResult tt = box.IsLoaded ? (scannedResult)box.DataContext : null;
             if (tt != null)
             {
                 scannedResult old = ro.listScannedResult.Find(x => x.MainCategory == tt.MainCategory && x.issueCategory == tt.issueCategory && x.issueData == tt.issueData && x.issueRegistryKey == tt.issueRegistryKey);
@@ -1098,7 +1101,7 @@ namespace Reg_Tuner.RegScannerCleaner
             {
                 // The dashboard is updated only when the stored last-scan string equals today's
                 // date in dd/MM/yyyy.
-                if (lastScan.ToString() == DateTime.Now.Date.ToString("dd/MM/yyyy"))
+                if (lastScan.ToString() == DateTime.Now.Date.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture))
                 {
                     Style imgstylered = main.FindResource("imgstylered") as Style;
                     Style imgstylegreen = main.FindResource("imgstylegreen") as Style;

@@ -4,7 +4,7 @@ namespace Reg_Tuner.RegistryFunctions
 {
     /// <summary>
     /// Reads and writes string settings under fixed registry subkeys. The key field holds whichever
-    /// key was opened last.
+    /// key was opened last; the Current User and plain Local Machine functions close it when done.
     /// </summary>
     public class RegistryFunctions
     {
@@ -14,18 +14,18 @@ namespace Reg_Tuner.RegistryFunctions
         public void setValueInCurrentUser(string name, string value)
         {
             // CreateSubKey opens the key or creates it, so writing also works on first run.
-            key = Registry.CurrentUser.CreateSubKey(@"Software\Ralvabex\Reg-Tuner");
-            key.SetValue(name, value);
+            using (key = Registry.CurrentUser.CreateSubKey(@"Software\Ralvabex\Reg-Tuner"))
+                key.SetValue(name, value);
         }
 
         public object getValueFormCurrentUser(string name)
         {
-            key = Registry.CurrentUser.OpenSubKey(@"Software\Ralvabex\Reg-Tuner", true);
             // Returns null both when the key is missing and when the value is absent.
-            if (key != null)
-                return key.GetValue(name);
-            else
-                return null;
+            using (key = Registry.CurrentUser.OpenSubKey(@"Software\Ralvabex\Reg-Tuner", true))
+                if (key != null)
+                    return key.GetValue(name);
+                else
+                    return null;
         }
         /// <summary>
         /// Returns true only while the settings key does not exist. Any setValueInCurrentUser call
@@ -33,10 +33,10 @@ namespace Reg_Tuner.RegistryFunctions
         /// </summary>
         public bool isFirst()
         {
-            key = Registry.CurrentUser.OpenSubKey(@"Software\Ralvabex\Reg-Tuner", true);
-            if (key != null)
-                return false;
-            else return true;
+            using (key = Registry.CurrentUser.OpenSubKey(@"Software\Ralvabex\Reg-Tuner", true))
+                if (key != null)
+                    return false;
+                else return true;
         }
         #endregion
 
@@ -46,17 +46,17 @@ namespace Reg_Tuner.RegistryFunctions
         /// </summary>
         public void setValueInLocalmachine(string name, string value)
         {
-            key = Registry.LocalMachine.CreateSubKey(@"Software\Ralvabex\Reg-Tuner");
-            key.SetValue(name, value);
+            using (key = Registry.LocalMachine.CreateSubKey(@"Software\Ralvabex\Reg-Tuner"))
+                key.SetValue(name, value);
         }
 
         public object getValueFormLocalmachine(string name)
         {
-            key = Registry.LocalMachine.OpenSubKey(@"Software\Ralvabex\Reg-Tuner", true);
-            if (key != null)
-                return key.GetValue(name);
-            else
-                return null;
+            using (key = Registry.LocalMachine.OpenSubKey(@"Software\Ralvabex\Reg-Tuner", true))
+                if (key != null)
+                    return key.GetValue(name);
+                else
+                    return null;
         }
 
         public void setValueInLocalmachineInner(string name, string value)
@@ -78,9 +78,9 @@ namespace Reg_Tuner.RegistryFunctions
         #region Common Functions
         public void deleteFromCurrentUserValue(string name)
         {
-            key = Registry.CurrentUser.CreateSubKey(@"Software\Ralvabex\Reg-Tuner");
             // DeleteValue throws when the named value does not exist.
-            key.DeleteValue(name);
+            using (key = Registry.CurrentUser.CreateSubKey(@"Software\Ralvabex\Reg-Tuner"))
+                key.DeleteValue(name);
         }
         #endregion
     }

@@ -280,6 +280,9 @@ namespace Reg_Tuner.Scheduler
             //Hide loader screen
             main.gridBlack.Visibility = Visibility.Hidden;
             main.loaderimage.AutoStart = false;
+            //report a failed registration or registry write
+            if (e.Error != null)
+                System.Windows.MessageBox.Show(e.Error.Message);
             //after end of execution of queue update the ui to show the current task 
             //in setting panel
             setshutdowndash(arg);
@@ -402,6 +405,8 @@ namespace Reg_Tuner.Scheduler
                             string[] t = st[1].Split(':');
                             string ss = "AM";
                             int h = Convert.ToInt32(t[0]);
+                            if (h == 12)
+                                ss = "PM";
                             if (h > 12)
                             {
                                 ss = "PM";
@@ -422,6 +427,8 @@ namespace Reg_Tuner.Scheduler
                             string[] t = v[1].Split(':');
                             string ss = "AM";
                             int h = Convert.ToInt32(t[0]);
+                            if (h == 12)
+                                ss = "PM";
                             if (h > 12)
                             {
                                 ss = "PM";

@@ -61,6 +61,10 @@ namespace Reg_Tuner.Settings
                         if(value.ToString() == "true")
                             (this.FindName(checkboxes[i]) as CheckBox).IsChecked = true;
                 }
+                // The stored backup folder is shown, and setdefaultbutton below compares it.
+                object location = rop.getValueFormCurrentUser("location");
+                if (location != null)
+                    lblLocation.Content = lblLocation.ToolTip = location.ToString();
             }
             setdefaultbutton();
         }
@@ -166,6 +170,7 @@ namespace Reg_Tuner.Settings
                 lblLocation.Content = fbd.SelectedPath;
                 lblLocation.ToolTip = fbd.SelectedPath;
             }
+            fbd.Dispose();
             setdefaultbutton();
         }
 

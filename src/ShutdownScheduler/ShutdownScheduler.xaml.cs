@@ -278,6 +278,10 @@ namespace Reg_Tuner.ShutdownScheduler
         {
             this.main.gridBlack.Visibility = System.Windows.Visibility.Hidden;
             this.main.loaderimage.AutoStart = false;
+            // A failed registration or registry write is reported; the form then shows what is
+            // stored.
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
             // Refreshes the form from the value just stored; arg was set in Bgw_DoWork.
             setshutdowndash(arg);
         }
@@ -643,11 +647,13 @@ namespace Reg_Tuner.ShutdownScheduler
                             String[] splitDate = date.Split(new char[] { ' ' });
                             myCalendar.SelectedDate = Convert.ToDateTime(date);
                             // The stored time is 24-hour; hours above 12 become PM, e.g. "18:05"
-                            // becomes "06", "05", PM. Hour 12 stays AM and 00 is passed through
-                            // unchanged.
+                            // becomes "06", "05", PM. Hour 12 is PM as it stands, and 00 is passed
+                            // through unchanged as AM, which the time control reads back as 00.
                             String[] time = splitDate[1].Split(new char[] { ':' });
                             String AMPM = "AM";
                             int hour = Convert.ToInt32(time[0]);
+                            if (hour == 12)
+                                AMPM = "PM";
                             if (hour > 12)
                             {
                                 AMPM = "PM";
@@ -670,6 +676,8 @@ namespace Reg_Tuner.ShutdownScheduler
                             String[] splitHrMin = time.Split(new char[] { ':' });
                             String AMPM = "AM";
                             int hour = Convert.ToInt32(splitHrMin[0]);
+                            if (hour == 12)
+                                AMPM = "PM";
                             if (hour > 12)
                             {
                                 AMPM = "PM";

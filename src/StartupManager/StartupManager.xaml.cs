@@ -66,20 +66,31 @@ namespace Reg_Tuner.StartupManager
         
 
         /// <summary>
-        /// Acts on the selected row; with no selection nothing is written.
+        /// Acts on the row whose checkbox was clicked. A checkbox that is not loaded yet is being
+        /// bound to a new row, which is no user change, so nothing is written then.
         /// </summary>
         private void CheckBox_Checked(object sender, RoutedEventArgs e)
         {
-            Classes.ListClass SelectedItemApprove = (Classes.ListClass)dataGrid.SelectedItem;
+            CheckBox box = (CheckBox)sender;
+            Classes.ListClass SelectedItemApprove = box.IsLoaded ? (Classes.ListClass)box.DataContext : null;
             if (SelectedItemApprove != null)
             {
-                str.addinstartup(SelectedItemApprove.path, SelectedItemApprove.key, SelectedItemApprove.program, SelectedItemApprove.file);
+                // addinstartup throws when the entry's Run key is missing or cannot be written.
+                try
+                {
+                    str.addinstartup(SelectedItemApprove.path, SelectedItemApprove.key, SelectedItemApprove.program, SelectedItemApprove.file);
+                }
+                catch (System.Exception ex)
+                {
+                    MessageBox.Show(ex.Message);
+                }
             }
 
         }
         private void CheckBox_Unchecked(object sender, RoutedEventArgs e)
         {
-            Classes.ListClass SelectedItemApprove = (Classes.ListClass)dataGrid.SelectedItem;
+            CheckBox box = (CheckBox)sender;
+            Classes.ListClass SelectedItemApprove = box.IsLoaded ? (Classes.ListClass)box.DataContext : null;
             if (SelectedItemApprove != null)
             {
                 str.removeFromstartup(SelectedItemApprove.path, SelectedItemApprove.key, SelectedItemApprove.program, SelectedItemApprove.file);

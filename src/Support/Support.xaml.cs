@@ -67,7 +67,9 @@ namespace Reg_Tuner.Support
 
         void startTimeC()
         {
-            // The hint closes after the one-second interval below.
+            // The hint closes after the one-second interval below. A timer from an earlier click
+            // is stopped first, or its tick would stop only the new one and it would run on.
+            if (dispatcherTimerC != null) dispatcherTimerC.Stop();
             dispatcherTimerC = new System.Windows.Threading.DispatcherTimer();
             dispatcherTimerC.Tick += new EventHandler(dispatcherTimer_Tick);
             dispatcherTimerC.Interval = new TimeSpan(0, 0, 1);
@@ -86,6 +88,7 @@ namespace Reg_Tuner.Support
 
         void startTimeE()
         {
+            if (dispatcherTimerE != null) dispatcherTimerE.Stop();
             dispatcherTimerE = new System.Windows.Threading.DispatcherTimer();
             dispatcherTimerE.Tick += new EventHandler(dispatcherTimer_TickE);
             dispatcherTimerE.Interval = new TimeSpan(0, 0, 1);

@@ -52,10 +52,10 @@ namespace Reg_Tuner.TimeControle
         }
         public bool? HideAMPM
         {
-            get { return true; }
+            get { return txtAmPm.Visibility == Visibility.Collapsed; }
             set
             {
-                if (HideAMPM == true)
+                if (value == true)
                     txtAmPm.Visibility = Visibility.Collapsed;
                 else
                     txtAmPm.Visibility = Visibility.Visible;
@@ -110,7 +110,7 @@ namespace Reg_Tuner.TimeControle
             {
                 if (DateTimeValue != null)
                 {
-                    TimeSpan span = new TimeSpan(DateTimeValue.Value.Ticks);
+                    TimeSpan span = DateTimeValue.Value.TimeOfDay;
 
                     return span;
                 }
@@ -255,8 +255,8 @@ namespace Reg_Tuner.TimeControle
 
         private void ChangeHours(bool isUp)
         {
-            // The field must hold digits; Convert.ToInt32 throws FormatException on empty text.
-            int hours = Convert.ToInt32(txtHours.Text);
+            // The field holds only digits; empty text counts as 0.
+            int.TryParse(txtHours.Text, out int hours);
             if (isUp)
             {
                 hours++;
@@ -291,7 +291,8 @@ namespace Reg_Tuner.TimeControle
 
         private void ChangeMinutes(bool isUp)
         {
-            int minutes = Convert.ToInt32(txtMinutes.Text);
+            // Empty text counts as 0, as for the hours.
+            int.TryParse(txtMinutes.Text, out int minutes);
             if (isUp)
             {
                 minutes++;

@@ -45,6 +45,7 @@ namespace Reg_Tuner.Scheduler.Classes
 
             // Register the task in the root folder
             ts.RootFolder.RegisterTaskDefinition("Reg-Tuner" + arg, td);
+            ts.Dispose();
         }
 
         /// <summary>
@@ -77,6 +78,7 @@ namespace Reg_Tuner.Scheduler.Classes
 
             // Register the task in the root folder
             ts.RootFolder.RegisterTaskDefinition("Reg-Tuner" + arg, td);
+            ts.Dispose();
         }
 
         /// <summary>
@@ -109,6 +111,7 @@ namespace Reg_Tuner.Scheduler.Classes
 
             // Register the task in the root folder
             ts.RootFolder.RegisterTaskDefinition("Reg-Tuner" + arg, td);
+            ts.Dispose();
         }
 
         /// <summary>
@@ -154,6 +157,7 @@ namespace Reg_Tuner.Scheduler.Classes
 
             // Register the task in the root folder
             ts.RootFolder.RegisterTaskDefinition("Reg-Tuner" + arg, td);
+            ts.Dispose();
         }
 
         /// <summary>
@@ -165,8 +169,8 @@ namespace Reg_Tuner.Scheduler.Classes
             try
             {
                 // Get the service on the local machine
-                TaskService ts = new TaskService();
-                ts.RootFolder.DeleteTask("Reg-Tuner" + arg);
+                using (TaskService ts = new TaskService())
+                    ts.RootFolder.DeleteTask("Reg-Tuner" + arg);
             }
             catch(Exception ex)
             {

@@ -29,7 +29,7 @@ namespace Reg_Tuner.ShutdownScheduler.Classes
             TaskDefinition td = taskservice.NewTask();
             // Requests the highest privilege the user has, because shutdown.exe actions may need
             // elevation.
-            td.Principal.RunLevel = (TaskRunLevel)Enum.Parse(typeof(TaskRunLevel), "HighestAvailable");
+            td.Principal.RunLevel = (TaskRunLevel)Enum.Parse(typeof(TaskRunLevel), "Highest");
             td.Triggers.Add(new TimeTrigger(timeToRun));
             // The action name has a space, but the switch must be "-LogOff"; only the switch and
             // task name use the rewritten form.
@@ -37,6 +37,7 @@ namespace Reg_Tuner.ShutdownScheduler.Classes
             td.Actions.Add(new ExecAction("shutdown.exe", "-"+argument, null));
             // InteractiveToken runs the task only while the user is logged on, as that user.
             folder.RegisterTaskDefinition(argument, td,TaskCreation.CreateOrUpdate, null, null, TaskLogonType.InteractiveToken);
+            taskservice.Dispose();
 
         }
 
@@ -54,12 +55,13 @@ namespace Reg_Tuner.ShutdownScheduler.Classes
                     folder.DeleteTask(argument);
             }
             TaskDefinition td = taskservice.NewTask();
-            td.Principal.RunLevel = (TaskRunLevel)Enum.Parse(typeof(TaskRunLevel), "HighestAvailable");
+            td.Principal.RunLevel = (TaskRunLevel)Enum.Parse(typeof(TaskRunLevel), "Highest");
             //Add TimeTrigger - Which Schedule Task Every Day
             td.Triggers.Add(new DailyTrigger { DaysInterval = 1 ,StartBoundary=timeToRun});
             argument = (argument == "Logg Off") ? "LogOff" : argument;
             td.Actions.Add(new ExecAction("shutdown.exe", "-" + argument, null));
             folder.RegisterTaskDefinition(argument, td, TaskCreation.CreateOrUpdate, null, null, TaskLogonType.InteractiveToken);
+            taskservice.Dispose();
         }
 
         /// <summary>
@@ -84,6 +86,7 @@ namespace Reg_Tuner.ShutdownScheduler.Classes
             value = (value == "Logg Off") ? "LogOff" : value;
             td.Actions.Add(new ExecAction("shutdown.exe", "-" + value, null));
             folder.RegisterTaskDefinition(argument.ToString(), td, TaskCreation.CreateOrUpdate, null, null);
+            ts.Dispose();
         }
 
         /// <summary>
@@ -98,6 +101,7 @@ namespace Reg_Tuner.ShutdownScheduler.Classes
                 if (var.Name == value)
                     folder.DeleteTask(value);
             }
+            ts.Dispose();
             return true;
         }
     }

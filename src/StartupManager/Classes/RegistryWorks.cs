@@ -74,17 +74,17 @@ namespace Reg_Tuner.StartupManager.Classes {
                         RegistryKey key = Registry.LocalMachine.OpenSubKey(CheckLocation + "\\" + name);
                         //check for value
                         string keyName = @"For All User";
-                        // "hkey" decides the scope label; any value other than "HKCU" counts as
-                        // all users.
-                        if (key.GetValue("hkey").ToString() == "HKCU")
+                        // "hkey" decides the scope label; any value other than "HKCU", or none,
+                        // counts as all users. A subkey without a command is not listed.
+                        if (Convert.ToString(key.GetValue("hkey")) == "HKCU")
                             keyName = @"For Current User";
-                        if (name != "" && key.GetValue("command").ToString() != "")
+                        if (name != "" && Convert.ToString(key.GetValue("command")) != "")
                             listScannedResult.Add(new ListClass {
                                 check = false,
                                 key = keyName.ToString(),
                                 program = name,
                                 file = key.GetValue("command").ToString(),
-                                path = key.GetValue("key").ToString()
+                                path = key.GetValue("key")?.ToString()
 
                             });
                     }
@@ -124,6 +124,7 @@ namespace Reg_Tuner.StartupManager.Classes {
                 k.SetValue("MONTH", DateTime.Now.Month, RegistryValueKind.DWord);
                 k.SetValue("SECOND", DateTime.Now.Second, RegistryValueKind.DWord);
                 k.SetValue("YEAR", DateTime.Now.Year, RegistryValueKind.DWord);
+                k.Close();
                 if (key == "For Current User") {
                     k = Registry.CurrentUser.OpenSubKey(location, true);
                     k.DeleteValue(program);
@@ -132,6 +133,7 @@ namespace Reg_Tuner.StartupManager.Classes {
                     k = Registry.LocalMachine.OpenSubKey(location, true);
                     k.DeleteValue(program);
                 }
+                k.Close();
             }
             catch (Exception ex) {
                 System.Windows.MessageBox.Show(ex.Message);

@@ -150,6 +150,7 @@ namespace Reg_Tuner.StartupManager.Classes {
             else
                 k = Registry.LocalMachine.OpenSubKey(location, true);
             k.SetValue(program, file);
+            k.Close();
 
             string CheckLocation = @"SOFTWARE\Microsoft\Shared Tools\MsConfig\startupreg";
             k = Registry.LocalMachine.OpenSubKey(CheckLocation, true);
@@ -157,6 +158,7 @@ namespace Reg_Tuner.StartupManager.Classes {
             // no backup still succeeds.
             if (k != null && Registry.LocalMachine.OpenSubKey(CheckLocation + "\\" + program) != null)
                 k.DeleteSubKey(program);
+            k?.Close();
         }
     }
 }

@@ -38,13 +38,17 @@ namespace Reg_Tuner.TimeControle
             string minlat = txtMinutes.Text;
             string am_pm = txtAmPm.Text;
             // Only PM hours before 12 add 12, so "03" PM gives "15:30" and "12" PM stays "12:30",
-            // while AM hours are returned as typed, e.g. "03:30".
+            // while "12" AM gives "00:30" and other AM hours are returned as typed, e.g. "03:30".
             if (am_pm == "PM" && Convert.ToInt32(hrs) < 12)
             {
                 int i = Convert.ToInt32(hrs);
                 i = i + 12;
 
                 hrs = i.ToString();
+            }
+            else if (am_pm == "AM" && Convert.ToInt32(hrs) == 12)
+            {
+                hrs = "00";
             }
 
 

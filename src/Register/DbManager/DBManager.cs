@@ -15,18 +15,20 @@ namespace Reg_Tuner.Register.DbManager
             {
                 try
                 {
-                    Ping myPing = new Ping();
-                    String host = "google.com";
-                    byte[] buffer = new byte[32];
-                    int timeout = 1000;
-                    PingOptions pingOptions = new PingOptions();
-                    PingReply reply = myPing.Send(host, timeout, buffer, pingOptions);
-                    if (reply.Status == IPStatus.Success)
+                    using (Ping myPing = new Ping())
                     {
-                        result = true;
-                        break;
+                        String host = "google.com";
+                        byte[] buffer = new byte[32];
+                        int timeout = 1000;
+                        PingOptions pingOptions = new PingOptions();
+                        PingReply reply = myPing.Send(host, timeout, buffer, pingOptions);
+                        if (reply.Status == IPStatus.Success)
+                        {
+                            result = true;
+                            break;
+                        }
+                        result = false;
                     }
-                    result = false;
                 }
                 catch (Exception)
                 {

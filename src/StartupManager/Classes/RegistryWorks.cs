@@ -29,12 +29,13 @@ namespace Reg_Tuner.StartupManager.Classes {
                 foreach (string loc in locations) {
                     // Each of the ten locations is tried under both hives, so a missing subkey is
                     // skipped rather than failing.
-                    if (Registry.CurrentUser.OpenSubKey(loc) != null) {
-                        string[] names = Registry.CurrentUser.OpenSubKey(loc).GetValueNames();
+                    RegistryKey userKey = Registry.CurrentUser.OpenSubKey(loc);
+                    if (userKey != null) {
+                        string[] names = userKey.GetValueNames();
                         //Check for Name
                         foreach (string name in names) {
                             //check for value
-                            string value = Registry.CurrentUser.OpenSubKey(loc).GetValue(name).ToString();
+                            string value = userKey.GetValue(name).ToString();
                             // Values with an empty name (the default value) or empty data are not
                             // listed.
                             if (name != "" && value != "")
@@ -46,12 +47,14 @@ namespace Reg_Tuner.StartupManager.Classes {
                                     path = loc
                                 });
                         }
+                        userKey.Close();
                     }
-                    if (Registry.LocalMachine.OpenSubKey(loc) != null) {
-                        string[] names = Registry.LocalMachine.OpenSubKey(loc).GetValueNames();
+                    RegistryKey machineKey = Registry.LocalMachine.OpenSubKey(loc);
+                    if (machineKey != null) {
+                        string[] names = machineKey.GetValueNames();
                         foreach (string name in names) {
                             //check for value
-                            string value = Registry.LocalMachine.OpenSubKey(loc).GetValue(name).ToString();
+                            string value = machineKey.GetValue(name).ToString();
                             if (name != "" && value != "")
                                 listScannedResult.Add(new ListClass {
                                     check = true,
@@ -61,17 +64,19 @@ namespace Reg_Tuner.StartupManager.Classes {
                                     path = loc
                                 });
                         }
+                        machineKey.Close();
                     }
                 }
                 // Disabled entries live here, one subkey per program, always under LocalMachine
                 // whichever hive they came from.
                 string CheckLocation = @"SOFTWARE\Microsoft\Shared Tools\MsConfig\startupreg";
-                if (Registry.LocalMachine.OpenSubKey(CheckLocation) != null) {
-                    string[] names = Registry.LocalMachine.OpenSubKey(CheckLocation).GetSubKeyNames();
+                RegistryKey backupStore = Registry.LocalMachine.OpenSubKey(CheckLocation);
+                if (backupStore != null) {
+                    string[] names = backupStore.GetSubKeyNames();
                     //Check for Name
                     foreach (string name in names) {
-                        string[] names2 = Registry.LocalMachine.OpenSubKey(CheckLocation + "\\" + name).GetValueNames();
-                        RegistryKey key = Registry.LocalMachine.OpenSubKey(CheckLocation + "\\" + name);
+                        RegistryKey key = backupStore.OpenSubKey(name);
+                        string[] names2 = key.GetValueNames();
                         //check for value
                         string keyName = @"For All User";
                         // "hkey" decides the scope label; any value other than "HKCU", or none,
@@ -87,7 +92,9 @@ namespace Reg_Tuner.StartupManager.Classes {
                                 path = key.GetValue("key")?.ToString()
 
                             });
+                        key.Close();
                     }
+                    backupStore.Close();
                 }
             }
             catch (Exception ex) {
@@ -156,8 +163,8 @@ namespace Reg_Tuner.StartupManager.Classes {
             k = Registry.LocalMachine.OpenSubKey(CheckLocation, true);
             // The backup is removed only when its subkey exists, so re-enabling an entry that has
             // no backup still succeeds.
-            if (k != null && Registry.LocalMachine.OpenSubKey(CheckLocation + "\\" + program) != null)
-                k.DeleteSubKey(program);
+            if (k != null)
+                k.DeleteSubKey(program, false);
             k?.Close();
         }
     }

@@ -54,31 +54,7 @@ namespace Reg_Tuner.Scheduler.Classes
         /// </summary>
         public void scheduleFromNow(string time, string arg)
         {
-
-            // Get the service on the local machine
-            TaskService ts = new TaskService();
-
-            // Create a new task definition and assign properties
-            TaskDefinition td = ts.NewTask();
-            td.RegistrationInfo.Date = DateTime.Now;
-            td.RegistrationInfo.Description = "Reg-Tuner" + arg + "System";
-            td.Settings.DisallowStartIfOnBatteries = false;
-
-            td.Principal.RunLevel = TaskRunLevel.Highest;
-
-
-            // Create a trigger that will fire the task at this time
-            TriggerCollection trigs = td.Triggers;
-            TimeTrigger t = new TimeTrigger();
-            t.StartBoundary = Convert.ToDateTime(time);
-            trigs.Add(t);
-
-            // Create an action that will launch the application whenever the trigger fires
-            td.Actions.Add(new ExecAction(localexepath, "\"" + arg + "\"", null));
-
-            // Register the task in the root folder
-            ts.RootFolder.RegisterTaskDefinition("Reg-Tuner" + arg, td);
-            ts.Dispose();
+            scheduleForPerticularTime(time, arg);
         }
 
         /// <summary>
